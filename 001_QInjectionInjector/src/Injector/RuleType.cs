@@ -1,0 +1,14 @@
+namespace QInjection.Injector
+{
+    /// <summary>
+    /// Indexes rule operations
+    /// </summary>
+    internal enum RuleType
+    {
+        SupportedArity,
+        SupportedOperator,
+        SupportedName,
+        SupportedNameRegex,
+        SupportedReference
+    }
+}

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+
+namespace QInjection.Injector.Contracts
+{
+    public enum Restriction
+    {
+        Arity,
+        Operator,
+        Name,
+        NameRegex,
+        Reference
+    }
+    public interface IQProvider<T> : IQBaseProvider
+    {
+        IEnumerable<T> QueryInjectorGetIEnumerable();
+    }
+}

@@ -1,0 +1,11 @@
+namespace RoslynTrainingConsole
+{
+    public enum SQEC
+    {
+        LambdaExpressionBinary,
+        Input,
+        Expression,
+        LeftMember,
+        RightMember,
+    }
+}

@@ -1,0 +1,12 @@
+namespace RoslynTrainingConsole
+{
+    public class ClassData
+    {
+        int b;
+        public int p
+        {
+           get { return b; }
+           set { b = value; }
+        }
+    }
+}
