@@ -1,16 +1,10 @@
 using System;
 using System.Collections.Generic;
+using QInjection.Injector.Contracts;
 
 namespace QInjection.Injector
 {
-    public interface IInstructor
+    public interface IInstructor : IElementsInstructor, INodesInstructor
     {
-        void Add(Element key, Tuple<Node, Branch> item);
-
-        IEnumerable<Tuple<Node, Branch>> this[Element key] { get; set; }
-
-        IEnumerable<Element> Elements { get; }
-
-        IEnumerable<Tuple<Node, Branch>> Tuples(Element key);
     }
 }

@@ -20,4 +20,11 @@ namespace QInjection.Injector
         /// <remarks>This method is provided in order to prevent inadvertent infinite recursion.</remarks>
         IEnumerable<T> QueryInjectorGetIEnumerable();
     }
+
+    /// <summary>
+    /// Base of every <c>IQProvider</c>, whatever its <c>IEnumerable</c>.
+    /// </summary>
+    public interface IQBaseProvider
+    {
+    }
 }

@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using QInjection.Injector.Contracts;
 
 namespace QInjection.Injector
 {
-    public class Instructor : IInstructor
+    public class Instructor : IConfigurator
     {
         Dictionary<Element, List<Tuple<Node, Branch>>> _map;
 

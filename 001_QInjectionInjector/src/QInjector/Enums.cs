@@ -197,7 +197,7 @@ namespace QInjection.Injector
         #endregion
 
         #region Internal
-        internal RuleData(Restriction rule, Branch? property)
+        internal RuleData(Restriction rule, Branch? property = null)
         {
             _rule = rule;
             _branch = property;

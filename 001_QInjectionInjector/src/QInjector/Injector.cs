@@ -109,7 +109,10 @@ namespace QInjection.Injector
     {
     //The Node is the Output value expression (returned from the lambda)
     /*0*/ Outupt,
-    /*1*/ Reference
+    /*1*/ Reference,
+    //The argument is passed with the ref or the out keyword
+    /*2*/ Ref,
+    /*3*/ Out
 	}
 
     public partial class QInjector

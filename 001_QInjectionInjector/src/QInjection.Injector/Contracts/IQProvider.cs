@@ -10,8 +10,4 @@ namespace QInjection.Injector.Contracts
         NameRegex,
         Reference
     }
-    public interface IQProvider<T> : IQBaseProvider
-    {
-        IEnumerable<T> QueryInjectorGetIEnumerable();
-    }
 }
