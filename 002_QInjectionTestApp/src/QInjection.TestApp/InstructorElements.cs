@@ -13,37 +13,37 @@ namespace QInjection.TestApp
         public InstructorElements()
         {
             _elementsmap = new List<Element>();
-            _elementsmap.Add(Element.Operand);
-            _elementsmap.Add(Element.Operator);
-            _elementsmap.Add(Element.Parentheses);
-            _elementsmap.Add(Element.Quantifier);
-            _elementsmap.Add(Element.Field);
-            _elementsmap.Add(Element.QuantifierField);
-            _elementsmap.Add(Element.QuantifierPointer);
-            _elementsmap.Add(Element.Function);
+            _elementsmap.Add(Element.LiteralExpression);
+            _elementsmap.Add(Element.BinaryExpression);
+            _elementsmap.Add(Element.ParenthesizedExpression);
+            _elementsmap.Add(Element.ConditionalExpression);
+            _elementsmap.Add(Element.IdentifierName);
+            _elementsmap.Add(Element.MemberAccessExpression);
+            _elementsmap.Add(Element.InvocationExpression);
+            _elementsmap.Add(Element.UnaryExpression);
 
             _restrictionsmap = new Dictionary<Element, List<Tuple<Restriction, object>>>();
-            _restrictionsmap[Element.Operator] = new List<Tuple<Restriction, object>>();
-            _restrictionsmap[Element.Operator].Add(new Tuple<Restriction, object>(Restriction.BelongsTo, Operator.Addition));
-            _restrictionsmap[Element.Operator].Add(new Tuple<Restriction, object>(Restriction.BelongsTo, Operator.Subtraction));
-            _restrictionsmap[Element.Operator].Add(new Tuple<Restriction, object>(Restriction.BelongsTo, Operator.Multiplication));
-            _restrictionsmap[Element.Operator].Add(new Tuple<Restriction, object>(Restriction.BelongsTo, Operator.OpenParenthesis));
+            _restrictionsmap[Element.BinaryExpression] = new List<Tuple<Restriction, object>>();
+            _restrictionsmap[Element.BinaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, Operator.Plus));
+            _restrictionsmap[Element.BinaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, Operator.Minus));
+            _restrictionsmap[Element.BinaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, Operator.Product));
+            _restrictionsmap[Element.BinaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, Operator.None));
 
-            _restrictionsmap[Element.Operand] = new List<Tuple<Restriction, object>>();
+            _restrictionsmap[Element.LiteralExpression] = new List<Tuple<Restriction, object>>();
             foreach (Operator op in Enum.GetValues(typeof(Operator)))
             {
-                _restrictionsmap[Element.Operand].Add(new Tuple<Restriction, object>(Restriction.BelongsTo, op));
+                _restrictionsmap[Element.LiteralExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, op));
             }
 
-            _restrictionsmap[Element.QuantifierPointer] = new List<Tuple<Restriction, object>>();
-            _restrictionsmap[Element.QuantifierPointer].Add(new Tuple<Restriction, object>(Restriction.WithName, "Check"));
-            _restrictionsmap[Element.QuantifierPointer].Add(new Tuple<Restriction, object>(Restriction.WithArity, 2));
-            _restrictionsmap[Element.QuantifierPointer].Add(new Tuple<Restriction, object>(Restriction.WithRegexExpression, @"^[\w]{1,5}"));
+            _restrictionsmap[Element.InvocationExpression] = new List<Tuple<Restriction, object>>();
+            _restrictionsmap[Element.InvocationExpression].Add(new Tuple<Restriction, object>(Restriction.Name, "Check"));
+            _restrictionsmap[Element.InvocationExpression].Add(new Tuple<Restriction, object>(Restriction.Arity, 2));
+            _restrictionsmap[Element.InvocationExpression].Add(new Tuple<Restriction, object>(Restriction.NameRegex, @"^[\w]{1,5}"));
 
 
-            _restrictionsmap[Element.QuantifierField] = new List<Tuple<Restriction, object>>();
-            _restrictionsmap[Element.QuantifierField].Add(new Tuple<Restriction, object>(Restriction.WithName, "item"));
-            _restrictionsmap[Element.QuantifierField].Add(new Tuple<Restriction, object>(Restriction.WithRegexExpression, @"^[\w]{1,5}"));
+            _restrictionsmap[Element.MemberAccessExpression] = new List<Tuple<Restriction, object>>();
+            _restrictionsmap[Element.MemberAccessExpression].Add(new Tuple<Restriction, object>(Restriction.Name, "item"));
+            _restrictionsmap[Element.MemberAccessExpression].Add(new Tuple<Restriction, object>(Restriction.NameRegex, @"^[\w]{1,5}"));
 
         }
         #region IInstructor Members

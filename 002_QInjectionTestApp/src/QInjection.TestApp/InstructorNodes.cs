@@ -16,68 +16,68 @@ namespace QInjection.TestApp
         {
             _nodesmap = new List<Node>();
            
-            _nodesmap.Add(Node.Operand);
-            _nodesmap.Add(Node.Operator);
-            _nodesmap.Add(Node.Parentheses);
-            _nodesmap.Add(Node.Quantifier);
-            _nodesmap.Add(Node.Field);
-            _nodesmap.Add(Node.Pointer);
-            _nodesmap.Add(Node.QuantifierField);
-            _nodesmap.Add(Node.QuantifierPointer);
-            _nodesmap.Add(Node.Function);
+            _nodesmap.Add(Node.PrefixUnaryExpression);
+            _nodesmap.Add(Node.BinaryExpression);
+            _nodesmap.Add(Node.PostfixUnaryExpression);
+            _nodesmap.Add(Node.ConditionalExpression);
+            _nodesmap.Add(Node.IdentifierName);
+            _nodesmap.Add(Node.LiteralExpression);
+            _nodesmap.Add(Node.MemberAccessExpression);
+            _nodesmap.Add(Node.InvocationExpression);
+            _nodesmap.Add(Node.ParenthesizedExpression);
 
             _branchesmap = new Dictionary<Node, List<Branch>>();
             foreach(Node n in _nodesmap)
             {
                 _branchesmap[n] = new List<Branch>();
-                _branchesmap[n].Add(Branch.Operator);
-                _branchesmap[n].Add(Branch.Operand);
-                _branchesmap[n].Add(Branch.Parentheses);
-                _branchesmap[n].Add(Branch.Quantifier);
-                _branchesmap[n].Add(Branch.QuantifierPointer);
-                _branchesmap[n].Add(Branch.QuantifierField);
-                _branchesmap[n].Add(Branch.Function);
+                _branchesmap[n].Add(Branch.LeftMember);
+                _branchesmap[n].Add(Branch.RightMember);
+                _branchesmap[n].Add(Branch.Expression);
+                _branchesmap[n].Add(Branch.Condition);
+                _branchesmap[n].Add(Branch.WhenTrue);
+                _branchesmap[n].Add(Branch.WhenFalse);
+                _branchesmap[n].Add(Branch.Body);
             }
-            _nodesmap.Add(Node.Root);
-            _branchesmap[Node.Root] = new List<Branch>();
-            _branchesmap[Node.Root].Add(Branch.Field);
+            _nodesmap.Add(Node.Argument);
+            _branchesmap[Node.Argument] = new List<Branch>();
+            _branchesmap[Node.Argument].Add(Branch.Argument);
 
             _restrictionsmap = new Dictionary<Node, List<Tuple<Restriction, object>>>();
-            _restrictionsmap[Node.Root] = new List<Tuple<Restriction, object>>();
-            _restrictionsmap[Node.Root].Add(new Tuple<Restriction, object>(Restriction.SupportRefuseReference, Reference.Pointer));
+            _restrictionsmap[Node.Argument] = new List<Tuple<Restriction, object>>();
+            _restrictionsmap[Node.Argument].Add(new Tuple<Restriction, object>(Restriction.Reference, Reference.Reference));
 
             #region Node.Operator - Restrictions
-            _restrictionsmap[Node.Operator] = new List<Tuple<Restriction, object>>();
-            _restrictionsmap[Node.Operator].Add(new Tuple<Restriction, object>(Restriction.BelongsTo, Operator.Addition));
-            _restrictionsmap[Node.Operator].Add(new Tuple<Restriction, object>(Restriction.BelongsTo, Operator.Subtraction));
-            _restrictionsmap[Node.Operator].Add(new Tuple<Restriction, object>(Restriction.BelongsTo, Operator.Multiplication));
-            _restrictionsmap[Node.Operator].Add(new Tuple<Restriction, object>(Restriction.BelongsTo, Operator.OpenParenthesis));
+            _restrictionsmap[Node.BinaryExpression] = new List<Tuple<Restriction, object>>();
+            _restrictionsmap[Node.BinaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, Operator.Plus));
+            _restrictionsmap[Node.BinaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, Operator.Minus));
+            _restrictionsmap[Node.BinaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, Operator.Product));
+            _restrictionsmap[Node.BinaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, Operator.None));
            #endregion
             #region Node.Parentheses - Restrictions
-            _restrictionsmap[Node.Parentheses] = new List<Tuple<Restriction, object>>();
-            _restrictionsmap[Node.Parentheses].Add(new Tuple<Restriction, object>(Restriction.BelongsTo, Operator.Addition));
-            _restrictionsmap[Node.Parentheses].Add(new Tuple<Restriction, object>(Restriction.BelongsTo, Operator.Subtraction));
-            _restrictionsmap[Node.Parentheses].Add(new Tuple<Restriction, object>(Restriction.BelongsTo, Operator.Multiplication));
-            _restrictionsmap[Node.Parentheses].Add(new Tuple<Restriction, object>(Restriction.BelongsTo, Operator.OpenParenthesis));
+            _restrictionsmap[Node.PostfixUnaryExpression] = new List<Tuple<Restriction, object>>();
+            _restrictionsmap[Node.PostfixUnaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, Operator.Plus));
+            _restrictionsmap[Node.PostfixUnaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, Operator.Minus));
+            _restrictionsmap[Node.PostfixUnaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, Operator.Product));
+            _restrictionsmap[Node.PostfixUnaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, Operator.None));
             #endregion
             #region Node.Operand - Restrictions
-            _restrictionsmap[Node.Operand] = new List<Tuple<Restriction, object>>();
+            _restrictionsmap[Node.PrefixUnaryExpression] = new List<Tuple<Restriction, object>>();
             foreach (Operator op in Enum.GetValues(typeof(Operator)))
             {
-                _restrictionsmap[Node.Operand].Add(new Tuple<Restriction, object>(Restriction.BelongsTo, op));
+                _restrictionsmap[Node.PrefixUnaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, op));
             }
             #endregion
             #region Node.QuantifierPointer - Restrictions
-            _restrictionsmap[Node.QuantifierPointer] = new List<Tuple<Restriction, object>>();
-            _restrictionsmap[Node.QuantifierPointer].Add(new Tuple<Restriction, object>(Restriction.WithName, "Check"));
-            _restrictionsmap[Node.QuantifierPointer].Add(new Tuple<Restriction, object>(Restriction.WithArity, 2));
-            _restrictionsmap[Node.QuantifierPointer].Add(new Tuple<Restriction, object>(Restriction.WithRegexExpression, @"^[\w]{1,5}"));
+            _restrictionsmap[Node.InvocationExpression] = new List<Tuple<Restriction, object>>();
+            _restrictionsmap[Node.InvocationExpression].Add(new Tuple<Restriction, object>(Restriction.Name, "Check"));
+            _restrictionsmap[Node.InvocationExpression].Add(new Tuple<Restriction, object>(Restriction.Arity, 2));
+            _restrictionsmap[Node.InvocationExpression].Add(new Tuple<Restriction, object>(Restriction.NameRegex, @"^[\w]{1,5}"));
 
             #endregion
             #region Node.QuantifierField - Restrictions
-            _restrictionsmap[Node.QuantifierField] = new List<Tuple<Restriction, object>>();
-            _restrictionsmap[Node.QuantifierField].Add(new Tuple<Restriction, object>(Restriction.WithName, "item"));
-            _restrictionsmap[Node.QuantifierField].Add(new Tuple<Restriction, object>(Restriction.WithRegexExpression, @"^[\w]{1,5}"));
+            _restrictionsmap[Node.MemberAccessExpression] = new List<Tuple<Restriction, object>>();
+            _restrictionsmap[Node.MemberAccessExpression].Add(new Tuple<Restriction, object>(Restriction.Name, "item"));
+            _restrictionsmap[Node.MemberAccessExpression].Add(new Tuple<Restriction, object>(Restriction.NameRegex, @"^[\w]{1,5}"));
             #endregion
         }
         #region IInstructor Members

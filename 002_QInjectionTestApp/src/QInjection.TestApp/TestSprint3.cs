@@ -25,37 +25,37 @@ namespace QInjection.TestApp
 
                 injector = new QInjector();
                 injector.Begin();
-                injector = injector.Accept(Element.Operand).AsBranch();
-                injector = injector.Accept(Element.Operator).AsBranch();
-                injector = injector.Accept(Element.Parentheses).AsBranch();
-                injector = injector.Accept(Element.Quantifier).AsBranch();
-                injector = injector.Accept(Element.Field).AsBranch();
-                injector = injector.Accept(Element.QuantifierField).AsBranch();
-                injector = injector.Accept(Element.QuantifierPointer).AsBranch();
-                injector = injector.Accept(Element.Function).AsBranch();
+                injector = injector.Accept(Element.LiteralExpression).AsBranch();
+                injector = injector.Accept(Element.BinaryExpression).AsBranch();
+                injector = injector.Accept(Element.ParenthesizedExpression).AsBranch();
+                injector = injector.Accept(Element.ConditionalExpression).AsBranch();
+                injector = injector.Accept(Element.IdentifierName).AsBranch();
+                injector = injector.Accept(Element.MemberAccessExpression).AsBranch();
+                injector = injector.Accept(Element.InvocationExpression).AsBranch();
+                injector = injector.Accept(Element.UnaryExpression).AsBranch();
                 
-                injector = injector.Support(Node.Root).RefuseReference(Reference.Pointer);
+                injector = injector.Support(Node.Argument).RefuseReference(Reference.Reference);
 
                
-                injector = injector.Accept(Element.Operator)
-                    .WithOperator(Operator.Addition)
-                    .WithOperator(Operator.Subtraction);
+                injector = injector.Accept(Element.BinaryExpression)
+                    .WithOperator(Operator.Plus)
+                    .WithOperator(Operator.Minus);
 
 
-                injector = injector.Accept(Element.Operand)
-                    .WithOperator(Operator.NumericValue)
-                    .WithOperator(Operator.StringValue)
-                    .WithOperator(Operator.BooleanValue)
-                    .WithOperator(Operator.DateValue)
-                    .WithOperator(Operator.MultipleNumericValues);
+                injector = injector.Accept(Element.LiteralExpression)
+                    .WithOperator(Operator.None)
+                    .WithOperator(Operator.None)
+                    .WithOperator(Operator.None)
+                    .WithOperator(Operator.None)
+                    .WithOperator(Operator.None);
 
                
-                injector = injector.Accept(Element.QuantifierPointer)
+                injector = injector.Accept(Element.InvocationExpression)
                     .WithName("Count")
                     .WithArity(2)
                     .WithNameRegex(@"^[\w]{1,5}");
 
-                injector = injector.Accept(Element.QuantifierField)
+                injector = injector.Accept(Element.MemberAccessExpression)
                     .WithName("Item")
                     .WithNameRegex(@"^[\w]{1,5}");
 
@@ -93,38 +93,38 @@ namespace QInjection.TestApp
 
                 injector = new QInjector();
                 injector.Begin();
-                injector = injector.Accept(Element.Operand).AsBranch();
-                injector = injector.Accept(Element.Operator).AsBranch();
-                injector = injector.Accept(Element.Parentheses).AsBranch();
-                injector = injector.Accept(Element.Quantifier).AsBranch();
-                injector = injector.Accept(Element.Field).AsBranch();
-                injector = injector.Accept(Element.QuantifierField).AsBranch();
-                injector = injector.Accept(Element.QuantifierPointer).AsBranch();
-                injector = injector.Accept(Element.Function).AsBranch();
+                injector = injector.Accept(Element.LiteralExpression).AsBranch();
+                injector = injector.Accept(Element.BinaryExpression).AsBranch();
+                injector = injector.Accept(Element.ParenthesizedExpression).AsBranch();
+                injector = injector.Accept(Element.ConditionalExpression).AsBranch();
+                injector = injector.Accept(Element.IdentifierName).AsBranch();
+                injector = injector.Accept(Element.MemberAccessExpression).AsBranch();
+                injector = injector.Accept(Element.InvocationExpression).AsBranch();
+                injector = injector.Accept(Element.UnaryExpression).AsBranch();
                 
-                injector = injector.Support(Node.Root).RefuseReference(Reference.Pointer);
+                injector = injector.Support(Node.Argument).RefuseReference(Reference.Reference);
 
                
-                injector = injector.Accept(Element.Operator)
-                    .WithOperator(Operator.Addition)
-                    .WithOperator(Operator.Subtraction)
-                    .WithOperator(Operator.Multiplication)
-                    .WithOperator(Operator.OpenParenthesis);
+                injector = injector.Accept(Element.BinaryExpression)
+                    .WithOperator(Operator.Plus)
+                    .WithOperator(Operator.Minus)
+                    .WithOperator(Operator.Product)
+                    .WithOperator(Operator.None);
 
                 foreach (object o in Enum.GetValues(typeof(Operator)))
                 {
                     Operator op = (Operator)o;
-                    injector = injector.Accept(Element.Operand)
+                    injector = injector.Accept(Element.LiteralExpression)
                         .WithOperator(op);
                 }
 
                
-                injector = injector.Accept(Element.QuantifierPointer)
+                injector = injector.Accept(Element.InvocationExpression)
                     .WithName("Check")
                     .WithArity(2)
                     .WithNameRegex(@"^[\w]{1,5}");
 
-                injector = injector.Accept(Element.QuantifierField)
+                injector = injector.Accept(Element.MemberAccessExpression)
                     .WithName("item")
                     .WithNameRegex(@"^[\w]{1,5}");
 
@@ -162,20 +162,20 @@ namespace QInjection.TestApp
 
                 injector = new QInjector();
                 injector.Begin();
-                injector = injector.Accept(Element.Operand).AsBranch();
-                injector = injector.Accept(Element.Operator).AsBranch();
-                injector = injector.Accept(Element.Parentheses).AsBranch();
-                injector = injector.Accept(Element.Quantifier).AsBranch();
-                injector = injector.Accept(Element.Field).AsBranch();
-                injector = injector.Accept(Element.QuantifierField).AsBranch();
-                injector = injector.Accept(Element.QuantifierPointer).AsBranch();
-                injector = injector.Accept(Element.Function).AsBranch();
+                injector = injector.Accept(Element.LiteralExpression).AsBranch();
+                injector = injector.Accept(Element.BinaryExpression).AsBranch();
+                injector = injector.Accept(Element.ParenthesizedExpression).AsBranch();
+                injector = injector.Accept(Element.ConditionalExpression).AsBranch();
+                injector = injector.Accept(Element.IdentifierName).AsBranch();
+                injector = injector.Accept(Element.MemberAccessExpression).AsBranch();
+                injector = injector.Accept(Element.InvocationExpression).AsBranch();
+                injector = injector.Accept(Element.UnaryExpression).AsBranch();
 
-                injector = injector.Support(Node.Root).RefuseReference(Reference.Pointer);
+                injector = injector.Support(Node.Argument).RefuseReference(Reference.Reference);
 
 
-                injector = injector.Accept(Element.Operator)
-                    .WithOperators(OperatorCategory.Arithmetic);
+                injector = injector.Accept(Element.BinaryExpression)
+                    .WithOperators(OperatorCategory.Mathematical);
 
 
                 List<Operator> oFoundForOperand = new List<Operator>();
@@ -184,15 +184,15 @@ namespace QInjection.TestApp
                     Operator op = (Operator)o;
                     oFoundForOperand.Add(op);                  
                 }
-                injector = injector.Accept(Element.Operand)
+                injector = injector.Accept(Element.LiteralExpression)
                         .WithOperators(oFoundForOperand);
 
-                injector = injector.Accept(Element.QuantifierPointer)
+                injector = injector.Accept(Element.InvocationExpression)
                     .WithName("Check")
                     .WithArity(2)
                     .WithNameRegex(@"^[\w]{1,5}");
 
-                injector = injector.Accept(Element.QuantifierField)
+                injector = injector.Accept(Element.MemberAccessExpression)
                     .WithName("item")
                     .WithNameRegex(@"^[\w]{1,5}");
 

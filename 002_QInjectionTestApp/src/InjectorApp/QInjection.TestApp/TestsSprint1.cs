@@ -17,11 +17,11 @@ namespace QInjection.TestApp
                         prov.ProvideData();
                         var x = new QInjector("x => x == 1");
                         x =
-                        x.Support(Node.ANONYMOUS_METHOD).As(Branch.ROOT)
-                         .Support(Node.BINARYEXPRESSION).As(Branch.BODY)
-                         .Support(Node.VARIABLE).As(Branch.LEFT_BINARYEXPRESSION)
-                         .Support(Node.CONSTANT).As(Branch.RIGHT_BINARYEXPRESSION)
-                         .Support(Node.PARAMETER).As(Branch.NAME);
+                        x.Support(Node.SimpleLambdaExpression).As(Branch.Input)
+                         .Support(Node.BinaryExpression).As(Branch.Body)
+                         .Support(Node.IdentifierName).As(Branch.LeftMember)
+                         .Support(Node.LiteralExpression).As(Branch.RightMember)
+                         .Support(Node.Parameter).As(Branch.Parameter);
                         x.Validate();
 
                         var xes = x.WhereOn<int>(prov);
@@ -39,12 +39,12 @@ namespace QInjection.TestApp
                         prov.ProvideData();
                         var x = new QInjector("x => x.v == 1");
                         x =
-                        x.Support(Node.ANONYMOUS_METHOD).As(Branch.ROOT)
-                         .Support(Node.BINARYEXPRESSION).As(Branch.BODY)
-                         .Support(Node.MEMBERACCESS).As(Branch.LEFT_BINARYEXPRESSION)
-                         .Support(Node.CONSTANT).As(Branch.RIGHT_BINARYEXPRESSION)
-                         .Support(Node.PARAMETER).As(Branch.NAME)
-                         .Support(Node.VARIABLE).As(Branch.OBJECT)
+                        x.Support(Node.SimpleLambdaExpression).As(Branch.Input)
+                         .Support(Node.BinaryExpression).As(Branch.Body)
+                         .Support(Node.MemberAccessExpression).As(Branch.LeftMember)
+                         .Support(Node.LiteralExpression).As(Branch.RightMember)
+                         .Support(Node.Parameter).As(Branch.Parameter)
+                         .Support(Node.IdentifierName).As(Branch.Expression)
                          ;
                         x.Validate();
 
@@ -64,11 +64,11 @@ namespace QInjection.TestApp
                         prov.ProvideData();
                         var x = new QInjector("x => x.Count() == 1");
                         x =
-                        x.Support(Node.ANONYMOUS_METHOD).As(Branch.ROOT)
-                         .Support(Node.BINARYEXPRESSION).As(Branch.BODY)
-                         .Support(Node.METHODCALL).As(Branch.LEFT_BINARYEXPRESSION)
-                         .Support(Node.CONSTANT).As(Branch.RIGHT_BINARYEXPRESSION)
-                         .Support(Node.PARAMETER).As(Branch.NAME);
+                        x.Support(Node.SimpleLambdaExpression).As(Branch.Input)
+                         .Support(Node.BinaryExpression).As(Branch.Body)
+                         .Support(Node.InvocationExpression).As(Branch.LeftMember)
+                         .Support(Node.LiteralExpression).As(Branch.RightMember)
+                         .Support(Node.Parameter).As(Branch.Parameter);
                         x.Validate();
 
                         var xes = x.WhereOn<IEnumerable<int>>(prov);
@@ -86,11 +86,11 @@ namespace QInjection.TestApp
                         prov.ProvideData();
                         var x = new QInjector("x => x.Count() == 1");
                         x =
-                        x.Support(Node.ANONYMOUS_METHOD).As(Branch.ROOT)
-                         .Support(Node.BINARYEXPRESSION).As(Branch.BODY)
-                         .Support(Node.METHODCALL).As(Branch.LEFT_BINARYEXPRESSION)
-                         .Support(Node.CONSTANT).As(Branch.RIGHT_BINARYEXPRESSION)
-                         .Support(Node.PARAMETER).As(Branch.NAME);
+                        x.Support(Node.SimpleLambdaExpression).As(Branch.Input)
+                         .Support(Node.BinaryExpression).As(Branch.Body)
+                         .Support(Node.InvocationExpression).As(Branch.LeftMember)
+                         .Support(Node.LiteralExpression).As(Branch.RightMember)
+                         .Support(Node.Parameter).As(Branch.Parameter);
                         x.Validate();
 
                         var xes = x.WhereOn<WrappedIEnumerableInt32>(prov);
@@ -108,11 +108,11 @@ namespace QInjection.TestApp
                         prov.ProvideData();
                         var x = new QInjector("x == 1");
                         x =
-                        x.Support(Node.ANONYMOUS_METHOD).As(Branch.ROOT)
-                         .Support(Node.BINARYEXPRESSION).As(Branch.BODY)
-                         .Support(Node.VARIABLE).As(Branch.LEFT_BINARYEXPRESSION)
-                         .Support(Node.CONSTANT).As(Branch.RIGHT_BINARYEXPRESSION)
-                         .Support(Node.PARAMETER).As(Branch.NAME);
+                        x.Support(Node.SimpleLambdaExpression).As(Branch.Input)
+                         .Support(Node.BinaryExpression).As(Branch.Body)
+                         .Support(Node.IdentifierName).As(Branch.LeftMember)
+                         .Support(Node.LiteralExpression).As(Branch.RightMember)
+                         .Support(Node.Parameter).As(Branch.Parameter);
                         x.Validate();
                     }
                     break;
@@ -122,11 +122,11 @@ namespace QInjection.TestApp
                         prov.ProvideData();
                         var x = new QInjector("x += 1;");
                         x =
-                        x.Support(Node.ANONYMOUS_METHOD).As(Branch.ROOT)
-                         .Support(Node.BINARYEXPRESSION).As(Branch.BODY)
-                         .Support(Node.VARIABLE).As(Branch.LEFT_BINARYEXPRESSION)
-                         .Support(Node.CONSTANT).As(Branch.RIGHT_BINARYEXPRESSION)
-                         .Support(Node.PARAMETER).As(Branch.NAME);
+                        x.Support(Node.SimpleLambdaExpression).As(Branch.Input)
+                         .Support(Node.BinaryExpression).As(Branch.Body)
+                         .Support(Node.IdentifierName).As(Branch.LeftMember)
+                         .Support(Node.LiteralExpression).As(Branch.RightMember)
+                         .Support(Node.Parameter).As(Branch.Parameter);
                         x.Validate();
                     }
                     break;
@@ -136,11 +136,11 @@ namespace QInjection.TestApp
                         prov.ProvideData();
                         var x = new QInjector("Process(1)");
                         x =
-                        x.Support(Node.ANONYMOUS_METHOD).As(Branch.ROOT)
-                         .Support(Node.BINARYEXPRESSION).As(Branch.BODY)
-                         .Support(Node.VARIABLE).As(Branch.LEFT_BINARYEXPRESSION)
-                         .Support(Node.CONSTANT).As(Branch.RIGHT_BINARYEXPRESSION)
-                         .Support(Node.PARAMETER).As(Branch.NAME);
+                        x.Support(Node.SimpleLambdaExpression).As(Branch.Input)
+                         .Support(Node.BinaryExpression).As(Branch.Body)
+                         .Support(Node.IdentifierName).As(Branch.LeftMember)
+                         .Support(Node.LiteralExpression).As(Branch.RightMember)
+                         .Support(Node.Parameter).As(Branch.Parameter);
                         x.Validate();
                     }
                     break;
@@ -150,11 +150,11 @@ namespace QInjection.TestApp
                         prov.ProvideData();
                         var x = new QInjector("x => x > 1");
                         x =
-                        x.Support(Node.ANONYMOUS_METHOD).As(Branch.ROOT)
-                         .Support(Node.BINARYEXPRESSION).As(Branch.BODY)
-                         .Support(Node.VARIABLE).As(Branch.LEFT_BINARYEXPRESSION)
-                         .Support(Node.CONSTANT).As(Branch.RIGHT_BINARYEXPRESSION)
-                         .Support(Node.PARAMETER).As(Branch.NAME);
+                        x.Support(Node.SimpleLambdaExpression).As(Branch.Input)
+                         .Support(Node.BinaryExpression).As(Branch.Body)
+                         .Support(Node.IdentifierName).As(Branch.LeftMember)
+                         .Support(Node.LiteralExpression).As(Branch.RightMember)
+                         .Support(Node.Parameter).As(Branch.Parameter);
                         x.Validate();
                     }
                     break;
@@ -164,11 +164,11 @@ namespace QInjection.TestApp
                         prov.ProvideData();
                         var x = new QInjector("x => x % 2 == 1");
                         x =
-                        x.Support(Node.ANONYMOUS_METHOD).As(Branch.ROOT)
-                         .Support(Node.BINARYEXPRESSION).As(Branch.BODY)
-                         .Support(Node.VARIABLE).As(Branch.LEFT_BINARYEXPRESSION)
-                         .Support(Node.CONSTANT).As(Branch.RIGHT_BINARYEXPRESSION)
-                         .Support(Node.PARAMETER).As(Branch.NAME);
+                        x.Support(Node.SimpleLambdaExpression).As(Branch.Input)
+                         .Support(Node.BinaryExpression).As(Branch.Body)
+                         .Support(Node.IdentifierName).As(Branch.LeftMember)
+                         .Support(Node.LiteralExpression).As(Branch.RightMember)
+                         .Support(Node.Parameter).As(Branch.Parameter);
                         x.Validate();
                     }
                     break;

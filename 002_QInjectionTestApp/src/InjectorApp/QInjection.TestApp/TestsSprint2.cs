@@ -15,43 +15,43 @@ namespace QInjection.TestApp
                         prov.ProvideData();
                         var x = new QInjector("x => x == 1");
                         x =
-                        x.Support(Node.ANONYMOUS_METHOD).As(Branch.ROOT)
-                         .Support(Node.PARAMETER).As(Branch.NAME)
-                         .Support(Node.BINARYEXPRESSION).As(Branch.BODY)
-                         .Support(Node.UNARYEXPRESSION).As(Branch.BODY)
-                         .Support(Node.POSTFIX_UNARYEXPRESSION).As(Branch.BODY)
-                         .Support(Node.TERNARYEXPRESSION).As(Branch.BODY)
-                         .Support(Node.PARENTHESIZEDEXPRESSION).As(Branch.BODY)
-                         .Support(Node.BINARYEXPRESSION).As(Branch.OBJECT)
-                         .Support(Node.UNARYEXPRESSION).As(Branch.OBJECT)
-                         .Support(Node.POSTFIX_UNARYEXPRESSION).As(Branch.OBJECT)
-                         .Support(Node.TERNARYEXPRESSION).As(Branch.OBJECT)
-                         .Support(Node.PARENTHESIZEDEXPRESSION).As(Branch.OBJECT)
-                         .Support(Node.VARIABLE).As(Branch.OBJECT)
-                         .Support(Node.BINARYEXPRESSION).As(Branch.LEFT_BINARYEXPRESSION)
-                         .Support(Node.VARIABLE).As(Branch.LEFT_BINARYEXPRESSION)
-                         .Support(Node.METHODCALL).As(Branch.LEFT_BINARYEXPRESSION)
-                         .Support(Node.PARENTHESIZEDEXPRESSION).As(Branch.LEFT_BINARYEXPRESSION)
-                         .Support(Node.TERNARYEXPRESSION).As(Branch.LEFT_BINARYEXPRESSION)
-                         .Support(Node.MEMBERACCESS).As(Branch.LEFT_BINARYEXPRESSION)
-                         .Support(Node.BINARYEXPRESSION).As(Branch.RIGHT_BINARYEXPRESSION)
-                         .Support(Node.CONSTANT).As(Branch.RIGHT_BINARYEXPRESSION)
-                         .Support(Node.PARENTHESIZEDEXPRESSION).As(Branch.RIGHT_BINARYEXPRESSION)
-                         .Support(Node.VARIABLE).As(Branch.RIGHT_BINARYEXPRESSION)
-                         .Support(Node.TERNARYEXPRESSION).As(Branch.RIGHT_BINARYEXPRESSION)
-                         .Support(Node.VARIABLE).As(Branch.CONDITION_TERNARYEXPRESSION).As(Branch.NEGATIVE_TERNARYEXPRESSION).As(Branch.POSITIVE_TERNARYEXPRESSION)
-                         .Support(Node.CONSTANT).As(Branch.POSITIVE_TERNARYEXPRESSION).As(Branch.NEGATIVE_TERNARYEXPRESSION)
-                         .Support(Node.METHODCALL).As(Branch.CONDITION_TERNARYEXPRESSION).As(Branch.NEGATIVE_TERNARYEXPRESSION).As(Branch.POSITIVE_TERNARYEXPRESSION)
-                         .Support(Node.BINARYEXPRESSION).As(Branch.CONDITION_TERNARYEXPRESSION).As(Branch.NEGATIVE_TERNARYEXPRESSION).As(Branch.POSITIVE_TERNARYEXPRESSION)
-                         .Support(Node.UNARYEXPRESSION).As(Branch.CONDITION_TERNARYEXPRESSION).As(Branch.NEGATIVE_TERNARYEXPRESSION).As(Branch.POSITIVE_TERNARYEXPRESSION)
-                         .Support(Node.POSTFIX_UNARYEXPRESSION).As(Branch.CONDITION_TERNARYEXPRESSION).As(Branch.NEGATIVE_TERNARYEXPRESSION).As(Branch.POSITIVE_TERNARYEXPRESSION)
-                         .Support(Node.ARGUMENTS).As(Branch.ARGUMENTS)
-                         .Support(Node.ARGUMENTS).RefuseReference(Reference.FIELD)
-                         .Support(Node.UNARYEXPRESSION).WithOperator(Operator.NOT)
-                         .Support(Node.POSTFIX_UNARYEXPRESSION).WithOperator(Operator.INCREMENT)
-                         .Support(Node.BINARYEXPRESSION).WithOperator(Operator.EQUALITY).WithOperator(Operator.GREATER_THAN).WithOperator(Operator.LESS_THAN).WithOperator(Operator.AND).WithOperator(Operator.ADD)
-                         .Support(Node.METHODCALL).WithName("Count").WithArity(2).WithNameRegex("^[\\w]{1,5}")
-                         .Support(Node.MEMBERACCESS).WithName("Item").WithNameRegex("^[\\w]{1,5}")
+                        x.Support(Node.SimpleLambdaExpression).As(Branch.Input)
+                         .Support(Node.Parameter).As(Branch.Parameter)
+                         .Support(Node.BinaryExpression).As(Branch.Body)
+                         .Support(Node.PrefixUnaryExpression).As(Branch.Body)
+                         .Support(Node.PostfixUnaryExpression).As(Branch.Body)
+                         .Support(Node.ConditionalExpression).As(Branch.Body)
+                         .Support(Node.ParenthesizedExpression).As(Branch.Body)
+                         .Support(Node.BinaryExpression).As(Branch.Expression)
+                         .Support(Node.PrefixUnaryExpression).As(Branch.Expression)
+                         .Support(Node.PostfixUnaryExpression).As(Branch.Expression)
+                         .Support(Node.ConditionalExpression).As(Branch.Expression)
+                         .Support(Node.ParenthesizedExpression).As(Branch.Expression)
+                         .Support(Node.IdentifierName).As(Branch.Expression)
+                         .Support(Node.BinaryExpression).As(Branch.LeftMember)
+                         .Support(Node.IdentifierName).As(Branch.LeftMember)
+                         .Support(Node.InvocationExpression).As(Branch.LeftMember)
+                         .Support(Node.ParenthesizedExpression).As(Branch.LeftMember)
+                         .Support(Node.ConditionalExpression).As(Branch.LeftMember)
+                         .Support(Node.MemberAccessExpression).As(Branch.LeftMember)
+                         .Support(Node.BinaryExpression).As(Branch.RightMember)
+                         .Support(Node.LiteralExpression).As(Branch.RightMember)
+                         .Support(Node.ParenthesizedExpression).As(Branch.RightMember)
+                         .Support(Node.IdentifierName).As(Branch.RightMember)
+                         .Support(Node.ConditionalExpression).As(Branch.RightMember)
+                         .Support(Node.IdentifierName).As(Branch.Condition).As(Branch.WhenFalse).As(Branch.WhenTrue)
+                         .Support(Node.LiteralExpression).As(Branch.WhenTrue).As(Branch.WhenFalse)
+                         .Support(Node.InvocationExpression).As(Branch.Condition).As(Branch.WhenFalse).As(Branch.WhenTrue)
+                         .Support(Node.BinaryExpression).As(Branch.Condition).As(Branch.WhenFalse).As(Branch.WhenTrue)
+                         .Support(Node.PrefixUnaryExpression).As(Branch.Condition).As(Branch.WhenFalse).As(Branch.WhenTrue)
+                         .Support(Node.PostfixUnaryExpression).As(Branch.Condition).As(Branch.WhenFalse).As(Branch.WhenTrue)
+                         .Support(Node.Argument).As(Branch.Argument)
+                         .Support(Node.Argument).RefuseReference(Reference.Reference)
+                         .Support(Node.PrefixUnaryExpression).WithOperator(Operator.LogicalNot)
+                         .Support(Node.PostfixUnaryExpression).WithOperator(Operator.PlusPlus)
+                         .Support(Node.BinaryExpression).WithOperator(Operator.Equals).WithOperator(Operator.GreaterThan).WithOperator(Operator.LessThan).WithOperator(Operator.LogicalAnd).WithOperator(Operator.Plus)
+                         .Support(Node.InvocationExpression).WithName("Count").WithArity(2).WithNameRegex("^[\\w]{1,5}")
+                         .Support(Node.MemberAccessExpression).WithName("Item").WithNameRegex("^[\\w]{1,5}")
                          ;
                         Console.WriteLine("Please enter lambda expression");
                         string expression = Console.ReadLine();
@@ -69,9 +69,9 @@ namespace QInjection.TestApp
                     {
                         var x = new QInjector();
                         x = x
-                            .Support(Node.ANONYMOUS_METHOD).As(Branch.ROOT)
-                            .Support(Node.PARAMETER).As(Branch.NAME)
-                            .Support(Node.CONSTANT).As(Branch.BODY);
+                            .Support(Node.SimpleLambdaExpression).As(Branch.Input)
+                            .Support(Node.Parameter).As(Branch.Parameter)
+                            .Support(Node.LiteralExpression).As(Branch.Body);
                         try
                         {
                             x.Validate("x => 1");
@@ -86,9 +86,9 @@ namespace QInjection.TestApp
                     {
                         var x = new QInjector();
                         x = x
-                            .Support(Node.ANONYMOUS_METHOD).As(Branch.ROOT)
-                            .Support(Node.PARAMETER).As(Branch.NAME)
-                            .Support(Node.VARIABLE).As(Branch.BODY);
+                            .Support(Node.SimpleLambdaExpression).As(Branch.Input)
+                            .Support(Node.Parameter).As(Branch.Parameter)
+                            .Support(Node.IdentifierName).As(Branch.Body);
                         try
                         {
                             x.Validate("x => x");
@@ -103,10 +103,10 @@ namespace QInjection.TestApp
                     {
                         var x = new QInjector();
                         x = x
-                            .Support(Node.ANONYMOUS_METHOD).As(Branch.ROOT)
-                            .Support(Node.PARAMETER).As(Branch.NAME)
-                            .Support(Node.UNARYEXPRESSION).As(Branch.BODY).WithOperator(Operator.NOT)
-                            .Support(Node.VARIABLE).As(Branch.OBJECT);
+                            .Support(Node.SimpleLambdaExpression).As(Branch.Input)
+                            .Support(Node.Parameter).As(Branch.Parameter)
+                            .Support(Node.PrefixUnaryExpression).As(Branch.Body).WithOperator(Operator.LogicalNot)
+                            .Support(Node.IdentifierName).As(Branch.Expression);
                         try
                         {
                             x.Validate("x => !x");
@@ -121,11 +121,11 @@ namespace QInjection.TestApp
                     {
                         var x = new QInjector();
                         x = x
-                            .Support(Node.ANONYMOUS_METHOD).As(Branch.ROOT)
-                            .Support(Node.PARAMETER).As(Branch.NAME)
-                            .Support(Node.BINARYEXPRESSION).As(Branch.BODY).WithOperator(Operator.EQUALITY)
-                            .Support(Node.VARIABLE).As(Branch.LEFT_BINARYEXPRESSION)
-                            .Support(Node.CONSTANT).As(Branch.RIGHT_BINARYEXPRESSION)
+                            .Support(Node.SimpleLambdaExpression).As(Branch.Input)
+                            .Support(Node.Parameter).As(Branch.Parameter)
+                            .Support(Node.BinaryExpression).As(Branch.Body).WithOperator(Operator.Equals)
+                            .Support(Node.IdentifierName).As(Branch.LeftMember)
+                            .Support(Node.LiteralExpression).As(Branch.RightMember)
                             ;
                         try
                         {
@@ -141,11 +141,11 @@ namespace QInjection.TestApp
                     {
                         var x = new QInjector();
                         x = x
-                            .Support(Node.ANONYMOUS_METHOD).As(Branch.ROOT)
-                            .Support(Node.PARAMETER).As(Branch.NAME)
-                            .Support(Node.TERNARYEXPRESSION).As(Branch.BODY)
-                            .Support(Node.VARIABLE).As(Branch.CONDITION_TERNARYEXPRESSION)
-                            .Support(Node.CONSTANT).As(Branch.POSITIVE_TERNARYEXPRESSION).As(Branch.NEGATIVE_TERNARYEXPRESSION);
+                            .Support(Node.SimpleLambdaExpression).As(Branch.Input)
+                            .Support(Node.Parameter).As(Branch.Parameter)
+                            .Support(Node.ConditionalExpression).As(Branch.Body)
+                            .Support(Node.IdentifierName).As(Branch.Condition)
+                            .Support(Node.LiteralExpression).As(Branch.WhenTrue).As(Branch.WhenFalse);
                         try
                         {
                             x.Validate("x => x ? 1 : 0");
@@ -160,10 +160,10 @@ namespace QInjection.TestApp
                     {
                         var x = new QInjector();
                         x = x
-                            .Support(Node.ANONYMOUS_METHOD).As(Branch.ROOT)
-                            .Support(Node.PARAMETER).As(Branch.NAME)
-                            .Support(Node.MEMBERACCESS).As(Branch.BODY).WithName("item")
-                            .Support(Node.VARIABLE).As(Branch.OBJECT);
+                            .Support(Node.SimpleLambdaExpression).As(Branch.Input)
+                            .Support(Node.Parameter).As(Branch.Parameter)
+                            .Support(Node.MemberAccessExpression).As(Branch.Body).WithName("item")
+                            .Support(Node.IdentifierName).As(Branch.Expression);
                         try
                         {
                             x.Validate("x => x.item");
@@ -178,11 +178,11 @@ namespace QInjection.TestApp
                     {
                         var x = new QInjector();
                         x = x
-                            .Support(Node.ANONYMOUS_METHOD).As(Branch.ROOT)
-                            .Support(Node.PARAMETER).As(Branch.NAME)
-                            .Support(Node.METHODCALL).As(Branch.BODY).WithName("Check").WithArity(2)
-                            .Support(Node.ARGUMENTS).As(Branch.ARGUMENTS)
-                            .Support(Node.VARIABLE).As(Branch.OBJECT);
+                            .Support(Node.SimpleLambdaExpression).As(Branch.Input)
+                            .Support(Node.Parameter).As(Branch.Parameter)
+                            .Support(Node.InvocationExpression).As(Branch.Body).WithName("Check").WithArity(2)
+                            .Support(Node.Argument).As(Branch.Argument)
+                            .Support(Node.IdentifierName).As(Branch.Expression);
                         try
                         {
                             x.Validate("x => x.Check(x,x)");
@@ -197,12 +197,12 @@ namespace QInjection.TestApp
                     {
                         var x = new QInjector();
                         x = x
-                            .Support(Node.ANONYMOUS_METHOD).As(Branch.ROOT)
-                            .Support(Node.PARAMETER).As(Branch.NAME)
-                            .Support(Node.BINARYEXPRESSION).As(Branch.BODY).WithOperator(Operator.EQUALITY).WithOperator(Operator.ADD)
-                            .Support(Node.CONSTANT).As(Branch.RIGHT_BINARYEXPRESSION)
-                            .Support(Node.BINARYEXPRESSION).As(Branch.LEFT_BINARYEXPRESSION)
-                            .Support(Node.VARIABLE).As(Branch.LEFT_BINARYEXPRESSION);
+                            .Support(Node.SimpleLambdaExpression).As(Branch.Input)
+                            .Support(Node.Parameter).As(Branch.Parameter)
+                            .Support(Node.BinaryExpression).As(Branch.Body).WithOperator(Operator.Equals).WithOperator(Operator.Plus)
+                            .Support(Node.LiteralExpression).As(Branch.RightMember)
+                            .Support(Node.BinaryExpression).As(Branch.LeftMember)
+                            .Support(Node.IdentifierName).As(Branch.LeftMember);
                         try
                         {
                             x.Validate("x => x + 1 == 1");
@@ -217,12 +217,12 @@ namespace QInjection.TestApp
                     {
                         var x = new QInjector();
                         x = x
-                            .Support(Node.ANONYMOUS_METHOD).As(Branch.ROOT)
-                            .Support(Node.PARAMETER).As(Branch.NAME)
-                            .Support(Node.PARENTHESIZEDEXPRESSION).As(Branch.BODY)
-                            .Support(Node.BINARYEXPRESSION).As(Branch.OBJECT).WithOperator(Operator.EQUALITY)
-                            .Support(Node.CONSTANT).As(Branch.RIGHT_BINARYEXPRESSION)
-                            .Support(Node.VARIABLE).As(Branch.LEFT_BINARYEXPRESSION);
+                            .Support(Node.SimpleLambdaExpression).As(Branch.Input)
+                            .Support(Node.Parameter).As(Branch.Parameter)
+                            .Support(Node.ParenthesizedExpression).As(Branch.Body)
+                            .Support(Node.BinaryExpression).As(Branch.Expression).WithOperator(Operator.Equals)
+                            .Support(Node.LiteralExpression).As(Branch.RightMember)
+                            .Support(Node.IdentifierName).As(Branch.LeftMember);
                         try
                         {
                             x.Validate("x => (x == 1)");
@@ -237,22 +237,22 @@ namespace QInjection.TestApp
                     {
                         var x = new QInjector();
                         x = x
-                            .Support(Node.ANONYMOUS_METHOD).As(Branch.ROOT)
-                            .Support(Node.PARAMETER).As(Branch.NAME)
-                            .Support(Node.BINARYEXPRESSION).As(Branch.BODY)
-                            .Support(Node.METHODCALL).As(Branch.LEFT_BINARYEXPRESSION)
-                            .Support(Node.UNARYEXPRESSION).As(Branch.RIGHT_BINARYEXPRESSION)
-                            .Support(Node.PARENTHESIZEDEXPRESSION).As(Branch.RIGHT_BINARYEXPRESSION)
-                            .Support(Node.BINARYEXPRESSION).As(Branch.LEFT_BINARYEXPRESSION)
-                            .Support(Node.CONSTANT).As(Branch.RIGHT_BINARYEXPRESSION)
-                            .Support(Node.VARIABLE).As(Branch.LEFT_BINARYEXPRESSION)
-                            .Support(Node.VARIABLE).As(Branch.OBJECT)
-                            .Support(Node.ARGUMENTS).As(Branch.ARGUMENTS)
-                            .Support(Node.BINARYEXPRESSION).As(Branch.OBJECT)
-                            .Support(Node.TERNARYEXPRESSION).As(Branch.OBJECT)
-                            .Support(Node.VARIABLE).As(Branch.CONDITION_TERNARYEXPRESSION)
-                            .Support(Node.VARIABLE).As(Branch.NEGATIVE_TERNARYEXPRESSION)
-                            .Support(Node.CONSTANT).As(Branch.POSITIVE_TERNARYEXPRESSION);
+                            .Support(Node.SimpleLambdaExpression).As(Branch.Input)
+                            .Support(Node.Parameter).As(Branch.Parameter)
+                            .Support(Node.BinaryExpression).As(Branch.Body)
+                            .Support(Node.InvocationExpression).As(Branch.LeftMember)
+                            .Support(Node.PrefixUnaryExpression).As(Branch.RightMember)
+                            .Support(Node.ParenthesizedExpression).As(Branch.RightMember)
+                            .Support(Node.BinaryExpression).As(Branch.LeftMember)
+                            .Support(Node.LiteralExpression).As(Branch.RightMember)
+                            .Support(Node.IdentifierName).As(Branch.LeftMember)
+                            .Support(Node.IdentifierName).As(Branch.Expression)
+                            .Support(Node.Argument).As(Branch.Argument)
+                            .Support(Node.BinaryExpression).As(Branch.Expression)
+                            .Support(Node.ConditionalExpression).As(Branch.Expression)
+                            .Support(Node.IdentifierName).As(Branch.Condition)
+                            .Support(Node.IdentifierName).As(Branch.WhenFalse)
+                            .Support(Node.LiteralExpression).As(Branch.WhenTrue);
                         try
                         {
                             x.Validate("x => x.Check(x ? x : 1, x + 1) && !x && (x + 1 == 2)");

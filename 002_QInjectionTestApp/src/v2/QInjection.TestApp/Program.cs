@@ -72,6 +72,29 @@ namespace QInjection.TestApp
         }
     }
 
+    public class WrappedProviderForInjector : IQProvider<Int32Wrapper>
+    {
+        public int CountOnes()
+        {
+            return data.Where(x => x.v == 1).Count();
+        }
+
+        List<Int32Wrapper> data = new List<Int32Wrapper>();
+        internal void ProvideData()
+        {
+            Random rand = new Random();
+            int num_items = rand.Next(100);
+            for (int i = 0; i <= num_items; i++)
+                data.Add(new Int32Wrapper { v = rand.Next(2) });
+        }
+
+        public IEnumerable<Int32Wrapper> QueryInjectorGetIEnumerable()
+        {
+            return data;
+        }
+
+    }
+
 
     public class IEnumerableProviderForInjector : IQProvider<IEnumerable<Int32>>
     {
@@ -122,6 +145,29 @@ namespace QInjection.TestApp
         {
             return v.Count();
         }
+    }
+
+    public class WrappedIEnumerableInt32ProviderForInjector : IQProvider<WrappedIEnumerableInt32>
+    {
+        public int CountOnes()
+        {
+            return data.Where(x => x.Count() == 1).Count();
+        }
+
+        List<WrappedIEnumerableInt32> data = new List<WrappedIEnumerableInt32>();
+        internal void ProvideData()
+        {
+            IEnumerableProviderForInjector lists = new IEnumerableProviderForInjector();
+            lists.ProvideData();
+            foreach (IEnumerable<Int32> list in lists.QueryInjectorGetIEnumerable())
+                data.Add(new WrappedIEnumerableInt32 { v = list });
+        }
+
+        public IEnumerable<WrappedIEnumerableInt32> QueryInjectorGetIEnumerable()
+        {
+            return data;
+        }
+
     }
 
 }

@@ -173,36 +173,36 @@ namespace QInjection.TestApp
         public InstructorElementsSimple()
         {
             _elementsmap = new List<Element>();
-            _elementsmap.Add(Element.Method);
-            _elementsmap.Add(Element.ReturnType);
-            _elementsmap.Add(Element.Class);
-            _elementsmap.Add(Element.Variable);
-            _elementsmap.Add(Element.Operator);
-            _elementsmap.Add(Element.Reference);
-            _elementsmap.Add(Element.MethodCall);
-            _elementsmap.Add(Element.Constant);
+            _elementsmap.Add(Element.ConditionalExpression);
+            _elementsmap.Add(Element.ParenthesizedExpression);
+            _elementsmap.Add(Element.UnaryExpression);
+            _elementsmap.Add(Element.IdentifierName);
+            _elementsmap.Add(Element.BinaryExpression);
+            _elementsmap.Add(Element.MemberAccessExpression);
+            _elementsmap.Add(Element.InvocationExpression);
+            _elementsmap.Add(Element.LiteralExpression);
 
             _restrictionsmap = new Dictionary<Element, List<Tuple<Restriction, object>>>();
-            _restrictionsmap[Element.ReturnType] = new List<Tuple<Restriction, object>>();
-            _restrictionsmap[Element.ReturnType].Add(new Tuple<Restriction, Object>(Restriction.ParentHasOperator, Operator.Equal));
-            _restrictionsmap[Element.ReturnType].Add(new Tuple<Restriction, Object>(Restriction.ParentHasOperator, Operator.And));
-            _restrictionsmap[Element.ReturnType].Add(new Tuple<Restriction, Object>(Restriction.ParentHasOperator, Operator.Or));
-            _restrictionsmap[Element.ReturnType].Add(new Tuple<Restriction, Object>(Restriction.ParentHasOperator, Operator.Not));
+            _restrictionsmap[Element.ParenthesizedExpression] = new List<Tuple<Restriction, object>>();
+            _restrictionsmap[Element.ParenthesizedExpression].Add(new Tuple<Restriction, Object>(Restriction.Operator, Operator.Equals));
+            _restrictionsmap[Element.ParenthesizedExpression].Add(new Tuple<Restriction, Object>(Restriction.Operator, Operator.LogicalAnd));
+            _restrictionsmap[Element.ParenthesizedExpression].Add(new Tuple<Restriction, Object>(Restriction.Operator, Operator.LogicalOr));
+            _restrictionsmap[Element.ParenthesizedExpression].Add(new Tuple<Restriction, Object>(Restriction.Operator, Operator.LogicalNot));
 
-            _restrictionsmap[Element.Method] = new List<Tuple<Restriction, Object>>();
+            _restrictionsmap[Element.ConditionalExpression] = new List<Tuple<Restriction, Object>>();
             foreach (Int32 val in Enum.GetValues(typeof(Operator)))
             {
-                _restrictionsmap[Element.Method].Add(new Tuple<Restriction, Object>(Restriction.ParentHasOperator, (Operator)val));
+                _restrictionsmap[Element.ConditionalExpression].Add(new Tuple<Restriction, Object>(Restriction.Operator, (Operator)val));
             }
 
-            _restrictionsmap[Element.MethodCall] = new List<Tuple<Restriction, Object>>();
-            _restrictionsmap[Element.MethodCall].Add(new Tuple<Restriction, Object>(Restriction.IdentifierEquals, "Check"));
-            _restrictionsmap[Element.MethodCall].Add(new Tuple<Restriction, Object>(Restriction.InParamsCountEquals, 2));
-            _restrictionsmap[Element.MethodCall].Add(new Tuple<Restriction, Object>(Restriction.IdentifierMatches, "^[\\w]{1,5}"));
+            _restrictionsmap[Element.InvocationExpression] = new List<Tuple<Restriction, Object>>();
+            _restrictionsmap[Element.InvocationExpression].Add(new Tuple<Restriction, Object>(Restriction.Name, "Check"));
+            _restrictionsmap[Element.InvocationExpression].Add(new Tuple<Restriction, Object>(Restriction.Arity, 2));
+            _restrictionsmap[Element.InvocationExpression].Add(new Tuple<Restriction, Object>(Restriction.NameRegex, "^[\\w]{1,5}"));
 
-            _restrictionsmap[Element.Reference] = new List<Tuple<Restriction, Object>>();
-            _restrictionsmap[Element.Reference].Add(new Tuple<Restriction, Object>(Restriction.IdentifierEquals, "item"));
-            _restrictionsmap[Element.Reference].Add(new Tuple<Restriction, Object>(Restriction.IdentifierMatches, "^[\\w]{1,5}"));
+            _restrictionsmap[Element.MemberAccessExpression] = new List<Tuple<Restriction, Object>>();
+            _restrictionsmap[Element.MemberAccessExpression].Add(new Tuple<Restriction, Object>(Restriction.Name, "item"));
+            _restrictionsmap[Element.MemberAccessExpression].Add(new Tuple<Restriction, Object>(Restriction.NameRegex, "^[\\w]{1,5}"));
         }
 
         public IEnumerable<Element> Elements
@@ -228,64 +228,64 @@ namespace QInjection.TestApp
         public InstructorNodesSimple()
         {
             _nodesmap = new List<Node>();
-            _nodesmap.Add(Node.ClassNode);
-            _nodesmap.Add(Node.OperatorNode);
-            _nodesmap.Add(Node.LiteralNode);
-            _nodesmap.Add(Node.ConstantNode);
-            _nodesmap.Add(Node.MethodNode);
-            _nodesmap.Add(Node.VariableNode);
-            _nodesmap.Add(Node.ReferenceNode);
-            _nodesmap.Add(Node.MethodCallNode);
-            _nodesmap.Add(Node.ReturnTypeNode);
+            _nodesmap.Add(Node.PostfixUnaryExpression);
+            _nodesmap.Add(Node.BinaryExpression);
+            _nodesmap.Add(Node.PrefixUnaryExpression);
+            _nodesmap.Add(Node.LiteralExpression);
+            _nodesmap.Add(Node.ConditionalExpression);
+            _nodesmap.Add(Node.IdentifierName);
+            _nodesmap.Add(Node.MemberAccessExpression);
+            _nodesmap.Add(Node.InvocationExpression);
+            _nodesmap.Add(Node.ParenthesizedExpression);
 
             _branchesmap = new Dictionary<Node, List<Branch>>();
             foreach (Node node in _nodesmap)
             {
                 _branchesmap[node] = new List<Branch>();
-                _branchesmap[node].Add(Branch.MethodBranch);
-                _branchesmap[node].Add(Branch.UnaryLeftBranch);
-                _branchesmap[node].Add(Branch.BinaryLeftBranch);
-                _branchesmap[node].Add(Branch.BinaryRightBranch);
-                _branchesmap[node].Add(Branch.UnaryRightBranch);
-                _branchesmap[node].Add(Branch.ParamBranch);
-                _branchesmap[node].Add(Branch.PredicatedBranch);
+                _branchesmap[node].Add(Branch.Body);
+                _branchesmap[node].Add(Branch.Expression);
+                _branchesmap[node].Add(Branch.LeftMember);
+                _branchesmap[node].Add(Branch.RightMember);
+                _branchesmap[node].Add(Branch.Condition);
+                _branchesmap[node].Add(Branch.WhenTrue);
+                _branchesmap[node].Add(Branch.WhenFalse);
             }
 
-            _nodesmap.Add(Node.PredicatedNode);
-            _branchesmap[Node.PredicatedNode] = new List<Branch>();
-            _branchesmap[Node.PredicatedNode].Add(Branch.ExpressionBranch);
+            _nodesmap.Add(Node.Argument);
+            _branchesmap[Node.Argument] = new List<Branch>();
+            _branchesmap[Node.Argument].Add(Branch.Argument);
 
             _restrictionsmap = new Dictionary<Node, List<Tuple<Restriction, Object>>>();
 
-            _restrictionsmap[Node.PredicatedNode] = new List<Tuple<Restriction, Object>>();
-            _restrictionsmap[Node.PredicatedNode].Add(new Tuple<Restriction, Object>(Restriction.ReferenceTypeEquals, Reference.ResultX));
+            _restrictionsmap[Node.Argument] = new List<Tuple<Restriction, Object>>();
+            _restrictionsmap[Node.Argument].Add(new Tuple<Restriction, Object>(Restriction.Reference, Reference.Outupt));
 
-            _restrictionsmap[Node.OperatorNode] = new List<Tuple<Restriction, Object>>();
-            _restrictionsmap[Node.OperatorNode].Add(new Tuple<Restriction, Object>(Restriction.ParentHasOperator, Operator.Equal));
-            _restrictionsmap[Node.OperatorNode].Add(new Tuple<Restriction, Object>(Restriction.ParentHasOperator, Operator.And));
-            _restrictionsmap[Node.OperatorNode].Add(new Tuple<Restriction, Object>(Restriction.ParentHasOperator, Operator.Or));
-            _restrictionsmap[Node.OperatorNode].Add(new Tuple<Restriction, Object>(Restriction.ParentHasOperator, Operator.Not));
+            _restrictionsmap[Node.BinaryExpression] = new List<Tuple<Restriction, Object>>();
+            _restrictionsmap[Node.BinaryExpression].Add(new Tuple<Restriction, Object>(Restriction.Operator, Operator.Equals));
+            _restrictionsmap[Node.BinaryExpression].Add(new Tuple<Restriction, Object>(Restriction.Operator, Operator.LogicalAnd));
+            _restrictionsmap[Node.BinaryExpression].Add(new Tuple<Restriction, Object>(Restriction.Operator, Operator.LogicalOr));
+            _restrictionsmap[Node.BinaryExpression].Add(new Tuple<Restriction, Object>(Restriction.Operator, Operator.LogicalNot));
 
-            _restrictionsmap[Node.LiteralNode] = new List<Tuple<Restriction, Object>>();
-            _restrictionsmap[Node.LiteralNode].Add(new Tuple<Restriction, Object>(Restriction.ParentHasOperator, Operator.Equal));
-            _restrictionsmap[Node.LiteralNode].Add(new Tuple<Restriction, Object>(Restriction.ParentHasOperator, Operator.And));
-            _restrictionsmap[Node.LiteralNode].Add(new Tuple<Restriction, Object>(Restriction.ParentHasOperator, Operator.Or));
-            _restrictionsmap[Node.LiteralNode].Add(new Tuple<Restriction, Object>(Restriction.ParentHasOperator, Operator.Not));
+            _restrictionsmap[Node.PrefixUnaryExpression] = new List<Tuple<Restriction, Object>>();
+            _restrictionsmap[Node.PrefixUnaryExpression].Add(new Tuple<Restriction, Object>(Restriction.Operator, Operator.Equals));
+            _restrictionsmap[Node.PrefixUnaryExpression].Add(new Tuple<Restriction, Object>(Restriction.Operator, Operator.LogicalAnd));
+            _restrictionsmap[Node.PrefixUnaryExpression].Add(new Tuple<Restriction, Object>(Restriction.Operator, Operator.LogicalOr));
+            _restrictionsmap[Node.PrefixUnaryExpression].Add(new Tuple<Restriction, Object>(Restriction.Operator, Operator.LogicalNot));
 
-            _restrictionsmap[Node.ClassNode] = new List<Tuple<Restriction, Object>>();
+            _restrictionsmap[Node.PostfixUnaryExpression] = new List<Tuple<Restriction, Object>>();
             foreach (Operator op in Enum.GetValues(typeof(Operator)))
             {
-                _restrictionsmap[Node.ClassNode].Add(new Tuple<Restriction, Object>(Restriction.ParentHasOperator, op));
+                _restrictionsmap[Node.PostfixUnaryExpression].Add(new Tuple<Restriction, Object>(Restriction.Operator, op));
             }
 
-            _restrictionsmap[Node.MethodCallNode] = new List<Tuple<Restriction, Object>>();
-            _restrictionsmap[Node.MethodCallNode].Add(new Tuple<Restriction, Object>(Restriction.IdentifierEquals, "Check"));
-            _restrictionsmap[Node.MethodCallNode].Add(new Tuple<Restriction, Object>(Restriction.InParamsCountEquals, 2));
-            _restrictionsmap[Node.MethodCallNode].Add(new Tuple<Restriction, Object>(Restriction.IdentifierMatches, "^[\\w]{1,5}"));
+            _restrictionsmap[Node.InvocationExpression] = new List<Tuple<Restriction, Object>>();
+            _restrictionsmap[Node.InvocationExpression].Add(new Tuple<Restriction, Object>(Restriction.Name, "Check"));
+            _restrictionsmap[Node.InvocationExpression].Add(new Tuple<Restriction, Object>(Restriction.Arity, 2));
+            _restrictionsmap[Node.InvocationExpression].Add(new Tuple<Restriction, Object>(Restriction.NameRegex, "^[\\w]{1,5}"));
 
-            _restrictionsmap[Node.ReferenceNode] = new List<Tuple<Restriction, Object>>();
-            _restrictionsmap[Node.ReferenceNode].Add(new Tuple<Restriction, Object>(Restriction.IdentifierEquals, "item"));
-            _restrictionsmap[Node.ReferenceNode].Add(new Tuple<Restriction, Object>(Restriction.IdentifierMatches, "^[\\w]{1,5}"));
+            _restrictionsmap[Node.MemberAccessExpression] = new List<Tuple<Restriction, Object>>();
+            _restrictionsmap[Node.MemberAccessExpression].Add(new Tuple<Restriction, Object>(Restriction.Name, "item"));
+            _restrictionsmap[Node.MemberAccessExpression].Add(new Tuple<Restriction, Object>(Restriction.NameRegex, "^[\\w]{1,5}"));
         }
 
         public IEnumerable<Node> Nodes
