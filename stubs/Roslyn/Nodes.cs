@@ -74,6 +74,11 @@ namespace Roslyn.Compilers.CSharp
         {
             get { return new SyntaxToken(((MSSyntax.ClassDeclarationSyntax)Inner).Identifier); }
         }
+
+        public IEnumerable<SyntaxToken> Modifiers
+        {
+            get { return Tokens(((MSSyntax.ClassDeclarationSyntax)Inner).Modifiers); }
+        }
     }
 
     public class MethodDeclarationSyntax : MemberDeclarationSyntax
@@ -139,11 +144,41 @@ namespace Roslyn.Compilers.CSharp
     public class PropertyDeclarationSyntax : MemberDeclarationSyntax
     {
         internal PropertyDeclarationSyntax(MS.SyntaxNode inner) : base(inner) { }
+
+        public TypeSyntax Type
+        {
+            get { return (TypeSyntax)Wrap(((MSSyntax.PropertyDeclarationSyntax)Inner).Type); }
+        }
     }
 
     public class FieldDeclarationSyntax : MemberDeclarationSyntax
     {
         internal FieldDeclarationSyntax(MS.SyntaxNode inner) : base(inner) { }
+
+        public VariableDeclarationSyntax Declaration
+        {
+            get { return (VariableDeclarationSyntax)Wrap(((MSSyntax.FieldDeclarationSyntax)Inner).Declaration); }
+        }
+    }
+
+    public class VariableDeclarationSyntax : SyntaxNode
+    {
+        internal VariableDeclarationSyntax(MS.SyntaxNode inner) : base(inner) { }
+
+        public TypeSyntax Type
+        {
+            get { return (TypeSyntax)Wrap(((MSSyntax.VariableDeclarationSyntax)Inner).Type); }
+        }
+    }
+
+    public class ConstructorDeclarationSyntax : MemberDeclarationSyntax
+    {
+        internal ConstructorDeclarationSyntax(MS.SyntaxNode inner) : base(inner) { }
+
+        public IEnumerable<SyntaxToken> Modifiers
+        {
+            get { return Tokens(((MSSyntax.ConstructorDeclarationSyntax)Inner).Modifiers); }
+        }
     }
     #endregion
 

@@ -13,4 +13,9 @@ namespace RoslynTrainingConsole
     {
         IEnumerable<T> GetIEnumerable();
     }
+
+
+    public interface ISQueryBaseProvider
+    {
+    }
 }

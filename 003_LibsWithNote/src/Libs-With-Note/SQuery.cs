@@ -273,7 +273,7 @@ namespace RoslynTrainingConsole
             }
 
             var tr = typeof(SQueryResponse<>).MakeGenericType(types);
-            var response = Activator.CreateInstance(tr);
+            var response = Activator.CreateInstance(tr, Get<T>(provider));
 
             return (SQueryResponse<T>)response;
         }
