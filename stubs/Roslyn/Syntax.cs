@@ -144,7 +144,8 @@ namespace Roslyn.Compilers.CSharp
     }
 
     /// <summary>
-    /// The kinds that the project names, matched to Microsoft's kinds by name; any other kind reads as None.
+    /// The kinds that the project names, and the ref keyword of an argument, matched to Microsoft's kinds by name;
+    /// any other kind reads as None.
     /// </summary>
     public enum SyntaxKind
     {
