@@ -137,9 +137,9 @@ namespace RoslynTrainingConsole
                 }
                 Console.ReadLine();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Console.WriteLine("Exception: {0}", ex.Message);
             }
      }
     }

@@ -57,6 +57,7 @@ namespace QInjection.Tests
             ISQueryResponse<int> response = BinaryQuery("x => x == 1").GenericGet<int>(provider);
 
             Assert.Equal(Enumerable.Repeat(1, provider.CountOnes()), response.GetIEnumerable());
+            Assert.Equal("Unknown LeftMember Capability", Assert.Throws<Exception>(() => BinaryQuery("x => 1 == x").Get<int>(provider)).Message);
         }
     }
 }

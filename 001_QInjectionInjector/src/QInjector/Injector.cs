@@ -192,7 +192,7 @@ namespace QInjection.Injector
 
             bc.Append("namespace WrapperNameSpace { class WrapperClass { static void WrapperMethod() { ");
             bc.Append(_expression);
-            bc.Append("} }");
+            bc.Append("} } }");
             
             return bc.ToString();
         }
@@ -354,7 +354,7 @@ namespace QInjection.Injector
             var where = access != null ? access.Expression as InvocationExpressionSyntax : null;
             var lambda = where != null && where.ArgumentList.Arguments.Count == 1 ? where.ArgumentList.Arguments[0].Expression as SimpleLambdaExpressionSyntax : null;
 
-            if (lambda == null)
+            if (lambda == null || lambda.ToString() != _expression.Trim())
                 throw new Exception("Expression is not a single lambda expression");
 
             return lambda;

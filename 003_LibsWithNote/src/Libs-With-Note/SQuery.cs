@@ -24,7 +24,7 @@ namespace RoslynTrainingConsole
             StringBuilder code = new StringBuilder();
             code.Append("namespace WrapperNameSpace { class WrapperClass { static void WrapperMethod() { ");
             code.Append(_expression);
-            code.Append("} }");
+            code.Append("} } }");
             return code.ToString();
         }
 
@@ -102,6 +102,8 @@ namespace RoslynTrainingConsole
                                         throw new Exception("No ExpressionStatement found");
                                     break;
                                 case 6:
+                                    if (sn.ToString() != _expression.Trim())
+                                        throw new Exception("Expression is not a single expression");
                                     Validate(sn, SQEC.Input);
                                     done = true;
                                     break;
@@ -180,6 +182,7 @@ namespace RoslynTrainingConsole
         internal IEnumerable<int> GetIntegers(ISQueryBaseProvider provider)
         {
             var ip = (ISQueryProvider<int>)provider;
+            Validate();
 
             StringBuilder code = new StringBuilder();
             code.Append("public class Executor");
@@ -228,6 +231,7 @@ namespace RoslynTrainingConsole
                 throw new Exception("Mismatched type between method and interface");
 
             var ip = (ISQueryProvider<T>)provider;
+            Validate();
 
             StringBuilder code = new StringBuilder();
             code.Append("public class Executor");
