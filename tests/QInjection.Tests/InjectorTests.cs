@@ -18,6 +18,22 @@ namespace QInjection.Tests
             }
         }
 
+        class StringProvider : IQProvider<string>
+        {
+            public IEnumerable<string> QueryInjectorGetIEnumerable()
+            {
+                return new List<string> { "a", "b", "a" };
+            }
+        }
+
+        class ListProvider : IQProvider<List<int>>
+        {
+            public IEnumerable<List<int>> QueryInjectorGetIEnumerable()
+            {
+                return new List<List<int>> { new List<int> { 1 }, new List<int>(), new List<int> { 1 } };
+            }
+        }
+
         class TestInstructor : IInstructor
         {
             internal List<Element> ElementList = new List<Element>();
@@ -140,6 +156,14 @@ namespace QInjection.Tests
             injected.Validate("x => x == 1");
 
             Assert.Equal(new[] { 1, 1, 1 }, injected.WhereOn<int>(new IntProvider()).ToArray());
+
+            var strings = BinaryIdentifierLiteral();
+            strings.Validate("x => x == \"a\"");
+            Assert.Equal(new[] { "a", "a" }, strings.WhereOn<string>(new StringProvider()).ToArray());
+
+            var lists = BinaryIdentifierLiteral().Support(Node.MemberAccessExpression).As(Branch.LeftMember).Support(Node.IdentifierName).As(Branch.Expression);
+            lists.Validate("x => x.Count == 1");
+            Assert.Equal(2, lists.WhereOn<List<int>>(new ListProvider()).Count());
         }
         #endregion
 

@@ -288,13 +288,13 @@ namespace QInjection.Injector
                 {
                     Type entity = t.GetGenericArguments()[0];
                 }
-                else if (t == typeof(IEnumerable))
+                else if (t == typeof(IEnumerable) && type.IsGenericType)
                 {
                     Type[] arguments = type.GetGenericArguments();
                     if (arguments.Count() > 1)
                         throw new Exception("IEnumerable with more than an generic arguments");
                         
-                    stname = ("System.Collections.Generic.IEnumerable<" + arguments[0].FullName + ">");
+                    stname = (type.FullName.Remove(type.FullName.IndexOf('`')) + "<" + arguments[0].FullName + ">");
                 }
             }
 

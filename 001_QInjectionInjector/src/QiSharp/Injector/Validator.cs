@@ -11,8 +11,11 @@ namespace QInjection.Injector {
             _pset = pset;
             _rset = rset;
             DumpStart();
-            Validate(node, Branch.Input, 1);
-            DumpClose();
+            try {
+                Validate(node, Branch.Input, 1);
+            } finally {
+                DumpClose();
+            }
         }
 
         [Conditional("DEBUG")]
