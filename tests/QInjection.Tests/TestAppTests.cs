@@ -50,7 +50,7 @@ namespace QInjection.Tests
         }
 
         [Theory]
-        [InlineData("1", "x => x == 1", "x => x.Check(x.Check(x ? x.Check(x ? x : 1, x + 1)x : 1, x + 1) ? x : 1, x + 1) && !x && (x + 1 == 2)")]
+        [InlineData("1", "x => x.Check(x.Check(x ? x.Check(x ? x : 1, x + 1) : 1, x + 1) ? x : 1, x + 1) && !x && (x + 1 == 2)", null)]
         [InlineData("2", "x => x == 1", "x => x + 1")]
         [InlineData("3", "x => x + 1", "x => x == 1")]
         [InlineData("4", "x => x + 1", "x => x--")]
@@ -61,7 +61,10 @@ namespace QInjection.Tests
             string output = Run("4\n" + testcase + "\n0\n");
 
             Assert.Contains(passed + "\t ::: PASSED", output);
-            Assert.Contains(refused + "\t ::: KO ", output);
+            if (refused == null)
+                Assert.DoesNotContain("\t ::: KO ", output);
+            else
+                Assert.Contains(refused + "\t ::: KO ", output);
         }
     }
 }

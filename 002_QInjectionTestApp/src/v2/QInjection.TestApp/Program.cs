@@ -11,14 +11,20 @@ namespace QInjection.TestApp
         private static void Main(string[] args)
         {
             Boolean looping = true;
-            Console.WriteLine("Select Sprint> ");
-            String tests_sprint = Console.ReadLine();
-            int num_tests_sprint = Int32.Parse(tests_sprint);
+            int num_tests_sprint;
+            String tests_sprint;
+            do
+            {
+                Console.WriteLine("Select Sprint> ");
+                tests_sprint = Console.ReadLine();
+            } while (!Int32.TryParse(tests_sprint, out num_tests_sprint) && tests_sprint != null);
             do
             {
                 Console.WriteLine("Test Case (0 to end)> ");
                 String tests = Console.ReadLine();
-                int num_tests = Int32.Parse(tests);
+                int num_tests;
+                if (!Int32.TryParse(tests, out num_tests) && tests != null)
+                    continue;
                 if (num_tests != 0)
                     switch (num_tests_sprint)
                     {

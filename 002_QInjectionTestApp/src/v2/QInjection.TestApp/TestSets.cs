@@ -151,7 +151,7 @@ namespace QInjection.TestApp
                 "x => x.Check(x ? x : 1, x + 1) && !x && (x + 1 == x.Check(x ? x : 1, x + 1))",
 
                 "x => x.Check(x.Check(x ? x : 1, x + 1) ? x : 1, x + 1) && !x && (x + 1 == 2)",
-                "x => x.Check(x.Check(x ? x.Check(x ? x : 1, x + 1)x : 1, x + 1) ? x : 1, x + 1) && !x && (x + 1 == 2)",
+                "x => x.Check(x.Check(x ? x.Check(x ? x : 1, x + 1) : 1, x + 1) ? x : 1, x + 1) && !x && (x + 1 == 2)",
                 "x => x.Check(x ? x.Check(x ? x : 1, x + 1) : 1, x.Check(x ? x : 1, x + 1) + 1) && !x && (x + 1 == 2)",
                 "x => x.Check(x.Check(x ? x : 1, x + 1) ? x.Check(x ? x : 1, x + 1) : 1, x.Check(x ? x : 1, x + 1) + 1) && !x.Check(x ? x : 1, x + 1) && (x.Check(x ? x : 1, x + 1) + 1 == 2)",
                 "x => x.Check(x ? x : 1, x + 1) && !x && (x + 1 == 2)",
