@@ -197,10 +197,10 @@ namespace QInjection.Injector
         #endregion
 
         #region Internal
-        internal RuleData(Restriction rule, Branch? property = null)
+        internal RuleData(Restriction rule, Branch? branch = null)
         {
             _rule = rule;
-            _branch = property;
+            _branch = branch;
         }
 
         internal void Set(Int32 intvalue)

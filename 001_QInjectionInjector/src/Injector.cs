@@ -801,16 +801,16 @@ namespace QInjection.Injector
 
 	class TreeValidator
 	{
-		private BranchSet _pset;
+		private BranchSet _branchset;
 		private RulesSet  _rset;
 
 		private StreamWriter _dumper;
 
 		internal TreeValidator() {}
 
-		internal void Run(BranchSet pset, RulesSet rset, SyntaxNode node)
+		internal void Run(BranchSet branchset, RulesSet rset, SyntaxNode node)
 		{
-			this._pset = pset;
+			this._branchset = branchset;
 			this._rset = rset;
             
 			DumpStart();
@@ -826,7 +826,7 @@ namespace QInjection.Injector
 		}
 
         [Conditional("DEBUG")]
-        private void Dump(Type ntype, Branch tp, int Depth)
+        private void Dump(Type ntype, Branch branch, int Depth)
 		{
 		}
 
@@ -837,10 +837,10 @@ namespace QInjection.Injector
 
 		private void ValidateType(Type type, Branch branch)
 		{            
-            if(!_pset.ContainsKey(branch))
+            if(!_branchset.ContainsKey(branch))
                 throw new Exception(String.Format("{0} Branch undefined", branch));
 
-            if(!_pset[branch].Contains(type))
+            if(!_branchset[branch].Contains(type))
 				throw new Exception(String.Format("Node {0} is not recognized as {1} Branch", type.FullName, branch));
 		}
 

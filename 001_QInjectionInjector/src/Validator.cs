@@ -7,8 +7,8 @@ using System.Diagnostics;
 namespace QInjection.Injector {
     internal class Validator {
 
-        internal void Run(BranchSet pset, RulesSet rset, SyntaxNode node) {
-            _pset = pset;
+        internal void Run(BranchSet branchset, RulesSet rset, SyntaxNode node) {
+            _branchset = branchset;
             _rset = rset;
             DumpStart();
             try {
@@ -24,10 +24,10 @@ namespace QInjection.Injector {
         }
 
         [Conditional("DEBUG")]
-        private void Dump(System.Type ntype, Branch tp, int Depth) {
+        private void Dump(System.Type ntype, Branch branch, int Depth) {
             for (int i = 0; i < Depth; i++)
                 _dumper.Write(' ');
-            _dumper.WriteLine("{0} :: {1}", tp, ntype);
+            _dumper.WriteLine("{0} :: {1}", branch, ntype);
         }
 
         [Conditional("DEBUG")]
@@ -36,9 +36,9 @@ namespace QInjection.Injector {
         }
 
         private void ValidateType(Type type, Branch branch) {
-            if (!_pset.ContainsKey(branch))
+            if (!_branchset.ContainsKey(branch))
                 throw new Exception(string.Format("{0} Branch undefined", branch));
-            if (!_pset[branch].Contains(type))
+            if (!_branchset[branch].Contains(type))
                 throw new Exception(string.Format("Node {0} is not recognized as {1} Branch", type.FullName, branch));
         }
 
@@ -107,7 +107,7 @@ namespace QInjection.Injector {
                 }
             }
         }
-        private BranchSet _pset;
+        private BranchSet _branchset;
         private RulesSet _rset;
         private StreamWriter _dumper;
     }

@@ -111,10 +111,10 @@ namespace RoslynTrainingConsole
                 }
             }
 
-        private void Validate(Roslyn.Compilers.CSharp.SyntaxNode n, SQEC sQEC)
+        private void Validate(Roslyn.Compilers.CSharp.SyntaxNode n, SQEC capability)
         {
             Type t;
-            switch (sQEC)
+            switch (capability)
             {
                 case SQEC.Input:
                     t = n.GetType();
@@ -282,11 +282,11 @@ namespace RoslynTrainingConsole
             return (SQueryResponse<T>)response;
         }
 
-        public SQuery Support(Type type, SQEC sQEC)
+        public SQuery Support(Type type, SQEC capability)
         {
-            if (!_capabilities.ContainsKey(sQEC))
-                _capabilities[sQEC] = new List<Type>();
-            _capabilities[sQEC].Add(type);
+            if (!_capabilities.ContainsKey(capability))
+                _capabilities[capability] = new List<Type>();
+            _capabilities[capability].Add(type);
 
             return this;
         }
