@@ -728,7 +728,7 @@ namespace QInjection.Injector
 					Accept(el);
 					AsBranch();
 
-                    var restrictions = ((IElementsInstructor)instructor).Restrictions(el) ?? new List<Tuple<Restriction, object>>();
+                    var restrictions = instructor.Restrictions(el) ?? new List<Tuple<Restriction, object>>();
                     foreach(var restriction in restrictions)
                     {
 						AddRestriction(restriction);
@@ -746,7 +746,7 @@ namespace QInjection.Injector
 						As(branch);
                     }
 
-                    var restrictions = ((INodesInstructor)instructor).Restrictions(node) ?? new List<Tuple<Restriction, object>>();
+                    var restrictions = instructor.Restrictions(node) ?? new List<Tuple<Restriction, object>>();
                     foreach(var restriction in restrictions)
                     {
 						AddRestriction(restriction);
@@ -878,15 +878,12 @@ namespace QInjection.Injector
 				}
 				else if(nodetype == typeof(LiteralExpressionSyntax))
 				{
-					LiteralExpressionSyntax subnode = (LiteralExpressionSyntax) node;					
 				}
                 else if (nodetype == typeof(IdentifierNameSyntax))
                 {
-                    IdentifierNameSyntax subnode = (IdentifierNameSyntax)node;
                 }
                 else if (nodetype == typeof(ParameterSyntax))
                 {
-                    ParameterSyntax subnode = (ParameterSyntax)node;                    
                 }
                 else if (nodetype == typeof(MemberAccessExpressionSyntax))
                 {                    

@@ -64,13 +64,10 @@ namespace QInjection.Injector {
                     Validate(bnode.Right, Branch.RightMember, Depth + 1);
 
                 } else if (type == typeof(LiteralExpressionSyntax)) {
-                    LiteralExpressionSyntax lnode = (LiteralExpressionSyntax)node;
 
                 } else if (type == typeof(IdentifierNameSyntax)) {
-                    IdentifierNameSyntax inode = (IdentifierNameSyntax)node;
 
                 } else if (type == typeof(ParameterSyntax)) {
-                    ParameterSyntax pnode = (ParameterSyntax)node;
 
                 } else if (type == typeof(MemberAccessExpressionSyntax)) {
                     MemberAccessExpressionSyntax mnode = (MemberAccessExpressionSyntax)node;

@@ -193,8 +193,6 @@ namespace RoslynTrainingConsole
             code.Append("  }");
             code.Append("}");
             String ecode = code.ToString();
-            var tree = Roslyn.Compilers.CSharp.SyntaxTree.ParseText(ecode);
-            var node = tree.GetRoot();
 
             var host = new Roslyn.Scripting.CSharp.ScriptEngine();
             var session = host.CreateSession(ip, typeof(ISQueryProvider<int>));
@@ -242,8 +240,6 @@ namespace RoslynTrainingConsole
             code.Append("  }");
             code.Append("}");
             String ecode = code.ToString();
-            var tree = Roslyn.Compilers.CSharp.SyntaxTree.ParseText(ecode);
-            var node = tree.GetRoot();
 
             var host = new Roslyn.Scripting.CSharp.ScriptEngine();
             var session = host.CreateSession(ip, typeof(ISQueryProvider<T>));
@@ -263,7 +259,6 @@ namespace RoslynTrainingConsole
 
         public SQueryResponse<T> GenericGet<T>(ISQueryBaseProvider provider)
         {
-            Type t = null;
             Type[] types = null;
             var interfaces = provider.GetType().GetInterfaces();
             foreach (var i in interfaces)
@@ -271,7 +266,6 @@ namespace RoslynTrainingConsole
                 if (i.IsGenericType)
                     if (i.GetGenericTypeDefinition() == typeof(ISQueryProvider<>))
                     {
-                        t = i.GetGenericArguments()[0];
                         types = i.GetGenericArguments();
                     }
             }

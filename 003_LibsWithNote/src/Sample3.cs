@@ -99,7 +99,6 @@ namespace RoslynTrainingConsole
                 ";
 
                SyntaxTree newTree = SyntaxTree.ParseText(executablecode);
-               var root = newTree.GetRoot();
                newTree.Dump();
 
                 //New Data Container
