@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 
 namespace QInjection.Injector
 {
-    #region Singleton for Mapping ENUM Restriction to TYPE
+    #region Singleton for Mapping ENUM Node to TYPE
     internal class NodeToTypeMap
     {
         private static volatile NodeToTypeMap instance;

@@ -46,35 +46,35 @@ namespace QInjection.TestApp
             _restrictionsmap[Node.Argument] = new List<Tuple<Restriction, object>>();
             _restrictionsmap[Node.Argument].Add(new Tuple<Restriction, object>(Restriction.Reference, Reference.Reference));
 
-            #region Node.Operator - Restrictions
+            #region Node.BinaryExpression - Restrictions
             _restrictionsmap[Node.BinaryExpression] = new List<Tuple<Restriction, object>>();
             _restrictionsmap[Node.BinaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, Operator.Plus));
             _restrictionsmap[Node.BinaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, Operator.Minus));
             _restrictionsmap[Node.BinaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, Operator.Product));
             _restrictionsmap[Node.BinaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, Operator.None));
            #endregion
-            #region Node.Parentheses - Restrictions
+            #region Node.PostfixUnaryExpression - Restrictions
             _restrictionsmap[Node.PostfixUnaryExpression] = new List<Tuple<Restriction, object>>();
             _restrictionsmap[Node.PostfixUnaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, Operator.Plus));
             _restrictionsmap[Node.PostfixUnaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, Operator.Minus));
             _restrictionsmap[Node.PostfixUnaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, Operator.Product));
             _restrictionsmap[Node.PostfixUnaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, Operator.None));
             #endregion
-            #region Node.Operand - Restrictions
+            #region Node.PrefixUnaryExpression - Restrictions
             _restrictionsmap[Node.PrefixUnaryExpression] = new List<Tuple<Restriction, object>>();
             foreach (Operator op in Enum.GetValues(typeof(Operator)))
             {
                 _restrictionsmap[Node.PrefixUnaryExpression].Add(new Tuple<Restriction, object>(Restriction.Operator, op));
             }
             #endregion
-            #region Node.QuantifierPointer - Restrictions
+            #region Node.InvocationExpression - Restrictions
             _restrictionsmap[Node.InvocationExpression] = new List<Tuple<Restriction, object>>();
             _restrictionsmap[Node.InvocationExpression].Add(new Tuple<Restriction, object>(Restriction.Name, "Check"));
             _restrictionsmap[Node.InvocationExpression].Add(new Tuple<Restriction, object>(Restriction.Arity, 2));
             _restrictionsmap[Node.InvocationExpression].Add(new Tuple<Restriction, object>(Restriction.NameRegex, @"^[\w]{1,5}"));
 
             #endregion
-            #region Node.QuantifierField - Restrictions
+            #region Node.MemberAccessExpression - Restrictions
             _restrictionsmap[Node.MemberAccessExpression] = new List<Tuple<Restriction, object>>();
             _restrictionsmap[Node.MemberAccessExpression].Add(new Tuple<Restriction, object>(Restriction.Name, "item"));
             _restrictionsmap[Node.MemberAccessExpression].Add(new Tuple<Restriction, object>(Restriction.NameRegex, @"^[\w]{1,5}"));
